@@ -179,6 +179,20 @@ public class JobTests : SceneTest
     }
 
     [Fact]
+    public void ServerRefusalShowsItsMessageInTheSaveView()
+    {
+        Setup(("isSelf", "1"), ("userid", ""));
+        Open("MGDESIGN_VIEW");
+        Click("MgDesign/ButtonSave");
+        Click("MgScreenShot/Rag/ButtonShot");
+        Click("MgSaveUserCodeView/Rag/ButtonSave");
+
+        Assert.Equal("missing userid", Ui<Text>("MgSaveUserCodeView/InputMgName/lblErrorMsg").text);
+        Assert.True(Shown("MgSaveUserCodeView"));
+        Assert.DoesNotContain("SaveSuccessBackToAnd", Output);
+    }
+
+    [Fact]
     public void GuideOpensOncePerScreenAndWalksItsMessages()
     {
         Setup(("guideKey", ""));

@@ -249,7 +249,7 @@ namespace UnityEngine
         {
             string name = path.Substring(path.LastIndexOf('/') + 1);
             Object asset = typeof(T) == typeof(GameObject) ? new GameObject(name, false)
-                : typeof(T) == typeof(Texture2D) ? new Texture2D(1, 1) { name = name }
+                : typeof(T) == typeof(Texture2D) ? new Texture2D(1, 1)
                 : (Object)Activator.CreateInstance(typeof(T), true);
             asset.name = name;
             return (T)asset;
