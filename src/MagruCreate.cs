@@ -21,6 +21,7 @@ public class MagruCreate
         color1 = MagruMoving.rulerColor;
         color2 = Color.white;
         shape = MagruMoving.rulerShape;
+        colorS = true;
         mrPrefab = Resources.Load<GameObject>("Prefab/MagicRuler/MrP/MrC");
         List<GameObject> childs = new List<GameObject>();
         // Each segment is nested under the previous one's mcP child, forming a chain. Turning one

@@ -293,7 +293,7 @@ public class Manager : MonoBehaviour
         if (num == 0)
             mask.SetAsFirstSibling();
         else
-            mask.SetSiblingIndex(num - 1);
+            mask.SetSiblingIndex(mask.GetSiblingIndex() < num ? num - 1 : num);
     }
     public void AniCloseMask()
     {
@@ -339,6 +339,7 @@ public class Manager : MonoBehaviour
             Debug.Log("wwwReceive:" + url + "  " + www.text);
             action(www.text);
         }
+        www.Dispose();
     }
     void WebRequest<T>(string url, WWWForm form, System.Action<T> successAction, System.Action<T> failAction) where T : NodeJson
     {

@@ -12,6 +12,7 @@ public class MgGuideView : UIView {
 	Transform detail;
 	Transform ragBg;
 	private Texture2D ragBgTex;
+	private Texture2D shadeTex;
 	Transform daP;
 	Image jtP;
 	Image CallP;
@@ -77,14 +78,16 @@ public class MgGuideView : UIView {
 		texture2D = m_Texture2D;
 	}
 	/// <summary>
-	/// Clears a rounded rectangle the size of Da in a copy of the mask. Corners use radius soft,
-	/// which is 15 but no more than the smaller half side. For a 100x40 box, soft is 15.
+	/// Clears a rounded rectangle the size of Da in a new copy of the mask, and destroys the
+	/// previous copy. Corners use radius soft, which is 15 but no more than the smaller half
+	/// side. For a 100x40 box, soft is 15.
 	/// </summary>
 	private void ShadeBg(Transform Da) {
 		Vector2 Size = Da.GetComponent<RectTransform>().rect.size;
 		Vector2 Pos = Da.GetComponent<RectTransform>().localPosition;
 
-		Texture2D texture2D = Texture2D.Instantiate(ragBgTex);
+		if (shadeTex != null) Texture2D.Destroy(shadeTex);
+		Texture2D texture2D = shadeTex = Texture2D.Instantiate(ragBgTex);
 		float shadeY = 0;
 		float extern_radiu = Size.x / 2 + shadeY;
 		float extern_radiu_h = Size.y / 2 + shadeY;

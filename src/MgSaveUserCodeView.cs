@@ -140,9 +140,8 @@ public class MgSaveUserCodeView : UIView
         int category = MagruMoving.categoryId;
         int modelType = MagruMoving.rulerShape;
 
-        // Assumes a screenshot exists; a null rulerTexture2D throws here, before the null-bytes
-        // check below can run.
-        byte[] bt = MagruMoving.rulerTexture2D.EncodeToPNG();
+        // Without a screenshot the bytes stay null, and the check below shows the message.
+        byte[] bt = MagruMoving.rulerTexture2D != null ? MagruMoving.rulerTexture2D.EncodeToPNG() : null;
 
         Debug.Log(key);
 

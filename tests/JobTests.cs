@@ -158,6 +158,12 @@ public class JobTests : SceneTest
     public void SavingSendsTheDesignOnlyWithATitle()
     {
         Setup(("isSelf", "1"));
+        MagruMoving.rulerTexture2D = null;
+        Open("MGSAVEUSERCODE_VIEW");
+        Click("MgSaveUserCodeView/Rag/ButtonSave");
+        Assert.Equal("模型截图不能为空！", Ui<Text>("MgSaveUserCodeView/InputMgName/lblErrorMsg").text);
+        Click("MgSaveUserCodeView/Rag/ButtonCancel");
+
         Open("MGDESIGN_VIEW");
         Click("MgDesign/ButtonLeft");
         Click("MgDesign/ButtonRight");
@@ -210,7 +216,9 @@ public class JobTests : SceneTest
         Open("MGPLAYER_VIEW");
         Assert.Equal("101", MagruMoving.guideKey);
         Assert.Equal("Restore the initial view of the model", Ui<Text>("MgGuide/RagBg/TextP").text);
+        Texture2D shade = Ui<RawImage>("MgGuide/RagBg").texture;
         Click("MgGuide/RagBg/ButtonNext", 5);
+        Assert.False((bool)shade);
         Assert.StartsWith("Drag the progress bar", Ui<Text>("MgGuide/RagBg/TextP").text);
         Assert.Equal("guide知道了", Ui<Image>("MgGuide/RagBg/ButtonNext").sprite.name);
         Click("MgGuide/RagBg/ButtonNext");

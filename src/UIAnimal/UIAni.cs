@@ -15,12 +15,14 @@ namespace UIAnimal
         public static void UIAniPlay()
         {
             // Count is re-read on every pass because a finished animation removes itself from the
-            // list inside Going.
+            // list inside Going; the next one then moves into index i, so i steps back.
             for (int i = 0; i < AniNumlist.Count; i++)
             {
-                AniNumlist[i].timer += Time.deltaTime;
+                var ani = AniNumlist[i];
+                ani.timer += Time.deltaTime;
 
-                AniNumlist[i].Going();
+                ani.Going();
+                if (!AniNumlist.Contains(ani)) i--;
             }
         }
         public static T AddAniP<T>(this T t, float tarVal, float duration) where T : AniNum

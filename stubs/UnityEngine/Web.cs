@@ -46,6 +46,9 @@ namespace UnityEngine
                 error = e.Message;
             }
         }
+
+        /// <summary>The response is already released in the constructor.</summary>
+        public void Dispose() { }
     }
 
     public static class JsonUtility
