@@ -30,8 +30,7 @@ public class Manager : MonoBehaviour
     List<UIView> UIViewClose;
     void Start()
     {
-        // A value of -1 keeps the device screen from dimming while this scene runs.
-        Screen.sleepTimeout = -1;
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
         ins = this;
         magruMoving = new MagruMoving();
         magruMoving.Start();

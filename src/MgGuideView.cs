@@ -105,7 +105,7 @@ public class MgGuideView : UIView {
 				// Pixels in the straight bands are cleared. In a corner, a pixel is cleared only
 				// inside the quarter circle.
 				if ((dx > 0 && dy > 0 && dr > dy) || (dx <= 0 || dy<=0)) {//边线和四个角显示
-					texture2D.SetPixel(aPosX + w, aPosY + h, new Color(0, 0, 0, 0));
+					texture2D.SetPixel(aPosX + w, aPosY + h, Color.clear);
 				} else {
 					continue;
 				}

@@ -114,7 +114,7 @@ public class MgScreenShotView : UIView
                 // leaving a 2-unit margin; all others get black at 50% alpha.
                 if (Mathf.Abs((ragBgSize.x / 2) - i + ragPos.x) < (ragSize.x / 2 + 2) && Mathf.Abs((ragBgSize.y / 2) - j + ragPos.y) < (ragSize.y / 2 + 2))
                 {
-                    yyImg.SetPixel(i, j, new Color(0, 0, 0, 0));
+                    yyImg.SetPixel(i, j, Color.clear);
                 }
                 else
                 {
