@@ -23,8 +23,7 @@ public class Helper
     }
     public static string[] Str2Names(string str)
     {
-        var strNums = str.Replace("(", string.Empty).Replace(")", string.Empty).Split(',');
-        return strNums;
+        return str.Replace("(", string.Empty).Replace(")", string.Empty).Split(',');
     }
     public static string ColorStr2(Color col)
     {

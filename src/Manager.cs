@@ -90,9 +90,8 @@ public class Manager : MonoBehaviour
     }
     void RegUIView(ViewID viewID, UIView regview)
     {
-        UIView view = regview;
-        view.viewID = viewID;
-        UIViewDic.Add(viewID, view);
+        regview.viewID = viewID;
+        UIViewDic.Add(viewID, regview);
     }
     /// <summary>
     /// Opening only queues the view; Register and Starting run on the next UIViewGoing pass. An id
@@ -286,7 +285,7 @@ public class Manager : MonoBehaviour
     /// </summary>
     public void AniOpenMask(Transform tra)
     {
-        AniNumImaCol outani = new AniNumImaCol(mask.GetComponent<Image>(), 0).AddAniP(0.5f, 0.3f);
+        new AniNumImaCol(mask.GetComponent<Image>(), 0).AddAniP(0.5f, 0.3f);
         mask.gameObject.SetActive(true);
         var num = tra.GetSiblingIndex();
         if (num == 0)

@@ -68,14 +68,13 @@ public class MgGuideView : UIView {
 	/// 创建画布遮盖
 	/// </summary>
 	private void CreateRagBgTexture(ref Texture2D texture2D,Color color) {
-		Texture2D m_Texture2D = new Texture2D((int)(gridWH.x), (int)gridWH.y);
+		texture2D = new Texture2D((int)gridWH.x, (int)gridWH.y);
 		for (int w = 0; w < gridWH.x; w++) {
 			for (int h = 0; h < gridWH.y; h++) {
-				m_Texture2D.SetPixel(w, h, color);
+				texture2D.SetPixel(w, h, color);
 			}
 		}
-		m_Texture2D.Apply();
-		texture2D = m_Texture2D;
+		texture2D.Apply();
 	}
 	/// <summary>
 	/// Clears a rounded rectangle the size of Da in a new copy of the mask, and destroys the

@@ -246,7 +246,7 @@ public class MgSaveUserCodeView : UIView
         while (time > 0)
         {
             yield return new WaitForSeconds(1);
-            lblErrorMsg.text = lblErrorMsg.text = "保存成功，" + time + "秒后关闭！";
+            lblErrorMsg.text = "保存成功，" + time + "秒后关闭！";
             Debug.Log("当前秒数---" + time);
             time--;
         }
