@@ -5,9 +5,9 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// One test for each job, driven as the host drives the scene.
+/// One test for each thing the scene does, driven as the host drives it.
 /// </summary>
-public class JobTests : SceneTest
+public class ScreenTests : SceneTest
 {
     [Fact]
     public void SetupMessageSetsTheSettingsAndBuildsTheRuler()
